@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using GarriVel.GalraLix.Communication.Core.Classes;
+using GarriVel.MasterIOBoard.Communication;
+
+namespace GarriVel.GalraLix.Communication.PID0x515.Classes
+{
+    /// <summary>
+    /// Exposes the base class members through each interface explicitly, so callers holding any one
+    /// interface reach the same inherited implementation.
+    /// </summary>
+    public class GalraLixCapableDeviceClass : GalraLixCapableDeviceBase, GalraLixCapableDevice, LightColorController, PersistentDataReader, PersistentDataWriter, FirmwareUpgrader, ConnectionController, IDisposable
+    {
+        #region Properties
+        public DeviceType DeviceType
+        {
+            get { return DeviceType.Merciless; }
+        }
+
+        public string VendorId
+        {
+            // Four upper-case hex digits, so 0x0515 reads as "0515".
+            get { return string.Format("{0:X4}", DeviceSettings.VendorId); }
+        }
+
+        public string ProductId
+        {
+            get { return string.Format("{0:X4}", DeviceSettings.ProductId); }
+        }
+
+        public string Model
+        {
+            get { return "Merciless"; }
+        }
+
+        public string Description
+        {
+            // Formats the enum name of DeviceType, which is always Merciless here.
+            get { return string.Format("TactX {0}", DeviceType); }
+        }
+
+        public bool IsPresent { get; set; }
+        public bool IsInstalled { get; set; }
+        #endregion
+
+        #region Methods
+        
+        /// <summary>
+        /// Accepts any name and reports success without storing it.
+        /// </summary>
+        public bool WriteModel(string modelName)
+        {
+            return true;
+        }
+        #region LightColorController Members
+
+        bool LightColorController.SetVisualization(VisualizationData f)
+        {
+            return SetVisualization(f);
+        }
+
+        #endregion
+
+        #region PersistentDataReader Members
+
+        bool PersistentDataReader.ReadModelFromBoard(ref string f)
+        {
+            // Adapts the interface's ref parameter to the base method's out parameter, so any
+            // value passed in is overwritten.
+            return ReadModelFromBoard(out f);
+        }
+        bool PersistentDataReader.GetFirmwareVersion(ref int f)
+        {
+            // The ref to out adaptation here also discards the caller's incoming value.
+            return GetFirmwareVersion(out f);
+        }
+
+        bool PersistentDataReader.DefaultLigthsAreEqualTo(List<uint> f)
+        {
+            return DefaultLigthsAreEqualTo(f);
+        }
+
+        bool PersistentDataReader.CanReadLigthsColors()
+        {
+            return CanReadLigthsColors();
+        }
+
+        #endregion
+
+        #region PersistentDataWriter Members
+
+        bool PersistentDataWriter.WriteVisualization(DataID f, VisualizationData g)
+        {
+            return WriteVisualization(f, g);
+        }
+
+        bool PersistentDataWriter.ClearVisualization(DataID f)
+        {
+            return ClearVisualization(f);
+        }
+
+        bool PersistentDataWriter.SetDimligths(bool f, DimLigthsMode g, int h)
+        {
+            return SetDimligths(f, g, h);
+        }
+        #endregion
+
+        #region FirmwareUpgrader Members
+
+        bool FirmwareUpgrader.WriteFirmware(bool f)
+        {
+            return WriteFirmware(f);
+        }
+
+        string FirmwareUpgrader.LatestFirmwareFile()
+        {
+            return LatestFirmwareFile();
+        }
+
+        /// <summary>
+        /// Reads and writes go straight to the inherited FirmwareFilesPath, so both views always
+        /// agree.
+        /// </summary>
+        string FirmwareUpgrader.FirmwareFilesPath
+        {
+            get
+            {
+                return FirmwareFilesPath;
+            }
+            set
+            {
+                FirmwareFilesPath = value;
+            }
+        }
+
+        #endregion
+
+        #region ConnectionController Members
+
+        bool ConnectionController.ForceConnection()
+        {
+            return ForceConnection();
+        }
+
+        void ConnectionController.EnteringIntoS3()
+        {
+            EnteringIntoS3();
+        }
+
+        void ConnectionController.ResumingFromS3()
+        {
+            ResumingFromS3();
+        }
+
+        void ConnectionController.ReadPseudoDeviceStatus(ref bool f, ref bool g)
+        {
+            ReadPseudoDeviceStatus(ref f, ref g);
+        }
+
+        DeviceStatus ConnectionController.Status
+        {
+            get { return Status; }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Explicit implementation that forwards to the inherited public Dispose, so disposing
+        /// through either reference does the same work.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            Dispose();
+        }
+        #endregion
+    }
+}

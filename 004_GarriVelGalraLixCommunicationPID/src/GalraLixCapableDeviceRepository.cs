@@ -1,0 +1,23 @@
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Tcp;
+using System.Runtime.Serialization.Formatters;
+
+namespace GarriVel.GalraLix.Communication.PID0x513.Classes
+{
+	public class GalraLixCapableDeviceRepository
+	{
+		private static GalraLixCapableDevice instance;
+		public static GalraLixCapableDevice Instance
+		{
+			get
+			{
+				if(instance == null)
+				{
+                    var factory = new ObjectFactory();
+                    instance = factory.NewGalraLixCapableDevice();
+				}
+				return instance;
+			}
+		}
+	}
+}
