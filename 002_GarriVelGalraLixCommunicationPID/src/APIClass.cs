@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GarriVel.MasterIOBoard.Communication;
 using GarriVel.GalraLix.Communication.Core.Classes;
 using GarriVel.MasterIOBoard.Communication.Core;
+using GarriVel.GalraLix.Communication.PID0x512.Classes;
 using System.Threading;
 
 
@@ -70,7 +71,7 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
         {
             if (!Hid.IsOpen)
                 return DeviceStatus.FX_Not_Connected;
-            return DeviceStatus.Ok;
+            return DeviceStatus.ResetAllOk;
         }
 
         /// <summary>

@@ -63,15 +63,14 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
 
         #region PersistentDataReader Members
 
-        bool PersistentDataReader.ReadModelFromBoard(ref string f)
+        bool PersistentDataReader.ReadModelFromBoard(out string f)
         {
-            // Adapts the interface's ref parameter to the base method's out parameter, so any
-            // value passed in is overwritten.
+            // Passes the interface's out parameter to the base method's out parameter.
             return ReadModelFromBoard(out f);
         }
-        bool PersistentDataReader.GetFirmwareVersion(ref int f)
+        bool PersistentDataReader.GetFirmwareVersion(out int f)
         {
-            // The ref to out adaptation here also discards the caller's incoming value.
+            // Passes the out parameter on in the same way.
             return GetFirmwareVersion(out f);
         }
 

@@ -13,7 +13,7 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
                 if (API.IsWritingFirmware)
                     return false;
 
-                var success = API.SendTimingCommand(data.Tempo);
+                var success = API.SendTimingCommand(data.Tempo, data.ShortActionDuration);
 
                 if (!success)
                     return false;

@@ -1,4 +1,5 @@
 using System;
+using GarriVel.MasterIOBoard.Communication;
 
 namespace GarriVel.GalraLix.Communication.Core.Classes
 {
@@ -37,6 +38,21 @@ namespace GarriVel.GalraLix.Communication.Core.Classes
 				return false;
 			// Only the ResetAllOk status counts as success.
 			return (API.SendResetCommand(modifier) == DeviceStatus.ResetAllOk);
+		}
+		
+		public void EnteringIntoS3()
+		{
+			API.EnteringIntoS3();
+		}
+		
+		public void ResumingFromS3()
+		{
+			API.ResumingFromS3();
+		}
+		
+		public void ReadPseudoDeviceStatus(ref bool isPseudoDeviceConnected, ref bool isPseudoDeviceON)
+		{
+			API.ReadPseudoDeviceStatus(ref isPseudoDeviceConnected, ref isPseudoDeviceON);
 		}
 		
 		public void Dispose()

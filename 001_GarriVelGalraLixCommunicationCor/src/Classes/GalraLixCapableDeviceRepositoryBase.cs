@@ -1,0 +1,6 @@
+namespace GarriVel.GalraLix.Communication.Core.Classes
+{
+    public abstract class GalraLixCapableDeviceRepositoryBase
+    {
+    }
+}
