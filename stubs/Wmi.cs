@@ -15,11 +15,9 @@ namespace System.Management
     {
         public ManagementScope(string path)
         {
-            Path = path;
             Options = new ConnectionOptions();
         }
 
-        public string Path { get; private set; }
         public ConnectionOptions Options { get; private set; }
     }
 
@@ -27,10 +25,8 @@ namespace System.Management
     {
         public WqlEventQuery(string queryString)
         {
-            QueryString = queryString;
         }
 
-        public string QueryString { get; private set; }
         public string EventClassName { get; set; }
         public TimeSpan WithinInterval { get; set; }
         public string Condition { get; set; }
@@ -48,11 +44,9 @@ namespace System.Management
 
         public ManagementEventWatcher(ManagementScope scope, WqlEventQuery query)
         {
-            Scope = scope;
             Query = query;
         }
 
-        public ManagementScope Scope { get; private set; }
         public WqlEventQuery Query { get; private set; }
 
         public event EventArrivedEventHandler EventArrived;

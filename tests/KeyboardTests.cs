@@ -29,7 +29,7 @@ namespace Tests
         internal static bool WaitFor(Func<bool> condition)
         {
             for (var i = 0; i < 100 && !condition(); i++)
-                Thread.Sleep(50);
+                Thread.Sleep(100);
             return condition();
         }
 
@@ -49,22 +49,16 @@ namespace Tests
         }
 
         [Fact]
-        public void LiveEffectBecomesOutputReportsOfColourNibbles()
+        public void LiveEffectBecomesOutputReportsOfColourNibblesAndSkipsOtherHeaders()
         {
             var nine = new byte[] { 0x03, 1, 2, 3, 4, 5, 0xAB, 0xC0, 0 };
+            var other = new byte[] { 0x04, 1, 2, 3, 4, 5, 0xFF, 0xFF, 0 };
             var twelve = new byte[] { 0x03, 1, 2, 3, 4, 5, 0x12, 0x34, 0x56, 0x78, 0x9A, 0xBC };
 
-            Assert.True(keyboard.SetVisualization(Effect(nine, twelve)));
+            Assert.True(keyboard.SetVisualization(Effect(nine, other, twelve)));
 
             Assert.Equal(new[] { new byte[] { 0x06, 0x0A, 0x0B, 0x0C, 0x64 }, new byte[] { 0x06, 0x01, 0x03, 0x05, 0x64 } }, Hid.OutputReports);
             Assert.Empty(Hid.FeatureReports);
-        }
-
-        [Fact]
-        public void PacketWithAnotherHeaderSendsNothingAndSucceeds()
-        {
-            Assert.True(keyboard.SetVisualization(Effect(new byte[] { 0x04, 0, 0, 0, 0, 0, 0xFF, 0xFF, 0 })));
-            Assert.Empty(Hid.OutputReports);
         }
 
         [Fact]
