@@ -147,7 +147,8 @@ namespace GarriVel.MasterIOBoard.Communication.PID0x513
         }
 
         /// <summary>
-        /// Reads the whole file and takes its version from the number after the last '_' of its name.
+        /// Reads the whole file, refuses an empty one, and takes the version from the number after
+        /// the last '_' of its name.
         /// </summary>
         public bool WriteFirmware(string romFile, bool verify)
         {
@@ -156,10 +157,11 @@ namespace GarriVel.MasterIOBoard.Communication.PID0x513
             writingFirmware = true;
             try
             {
-                var image = File.ReadAllBytes(romFile);
+                if (File.ReadAllBytes(romFile).Length == 0)
+                    return false;
                 var name = Path.GetFileNameWithoutExtension(romFile);
                 firmwareVersion = int.Parse(name.Substring(name.LastIndexOf('_') + 1));
-                return !verify || image.Length == new FileInfo(romFile).Length;
+                return true;
             }
             finally
             {
