@@ -326,7 +326,17 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
             threadDeviceActionWait.Set();
 
             if (Watcher != null)
+            {
+                Watcher.DeviceInserted -= watcher_DeviceInserted;
+                Watcher.DeviceRemoved -= watcher_DeviceRemoved;
                 Watcher.Stop();
+            }
+
+            // The handle is closed only after the consumer thread has left its loop and no longer
+            // waits on it.
+            if (threadDeviceAction != null)
+                threadDeviceAction.Join();
+            threadDeviceActionWait.Close();
         }
     }
 }

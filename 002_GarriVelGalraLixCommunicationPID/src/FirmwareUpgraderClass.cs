@@ -40,6 +40,9 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
             // The "?" matches exactly one character after "FW" and the product id sits between
             // underscores.
             string firmwareMask = string.Format("FW?_{0}_*.{1}", productHexid, BinaryFilename.ROM);
+            // A folder that does not exist holds no firmware file.
+            if (!Directory.Exists(FirmwareFilesPath))
+                return "";
             string[] firmwareFiles = Directory.GetFiles(FirmwareFilesPath, firmwareMask, SearchOption.AllDirectories);
 
             if (firmwareFiles.Length == 0)

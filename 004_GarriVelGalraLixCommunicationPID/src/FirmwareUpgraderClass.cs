@@ -37,6 +37,9 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
 
             var pattern = string.Format("FW?_{0}_*.{1}", lowerCasedPID, "HEX");
 
+            if (!Directory.Exists(FirmwareFilesPath))
+                return "";
+
             var firmwareFiles = Directory.GetFiles(FirmwareFilesPath, pattern, SearchOption.AllDirectories);
 
             if (firmwareFiles.Length == 0)

@@ -20,14 +20,16 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
                     key = root.OpenSubKey(keyName, true);
                     if (key != null)
                     {
-                        key.CreateSubKey(subkeyName);
+                        using (key)
+                            key.CreateSubKey(subkeyName).Close();
 
                         key = root.OpenSubKey(completePath, true);
                     }
                 }
 
                 if (key != null)
-                    key.SetValue(valueName, value);
+                    using (key)
+                        key.SetValue(valueName, value);
             }
             catch
             {
