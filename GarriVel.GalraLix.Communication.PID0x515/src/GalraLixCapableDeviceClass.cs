@@ -19,7 +19,7 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
 
         public string VendorId
         {
-            // Four upper-case hex digits, so 0x0515 reads as "0515".
+            // Four upper-case hex digits, so 0x187C reads as "187C".
             get { return string.Format("{0:X4}", DeviceSettings.VendorId); }
         }
 
@@ -54,29 +54,29 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
         }
         #region LightColorController Members
 
-        bool LightColorController.SetVisualization(VisualizationData f)
+        bool LightColorController.SetVisualization(VisualizationData data)
         {
-            return SetVisualization(f);
+            return SetVisualization(data);
         }
 
         #endregion
 
         #region PersistentDataReader Members
 
-        bool PersistentDataReader.ReadModelFromBoard(out string f)
+        bool PersistentDataReader.ReadModelFromBoard(out string response)
         {
             // Passes the interface's out parameter to the base method's out parameter.
-            return ReadModelFromBoard(out f);
+            return ReadModelFromBoard(out response);
         }
-        bool PersistentDataReader.GetFirmwareVersion(out int f)
+        bool PersistentDataReader.GetFirmwareVersion(out int version)
         {
             // Passes the out parameter on in the same way.
-            return GetFirmwareVersion(out f);
+            return GetFirmwareVersion(out version);
         }
 
-        bool PersistentDataReader.DefaultLigthsAreEqualTo(List<uint> f)
+        bool PersistentDataReader.DefaultLigthsAreEqualTo(List<uint> data)
         {
-            return DefaultLigthsAreEqualTo(f);
+            return DefaultLigthsAreEqualTo(data);
         }
 
         bool PersistentDataReader.CanReadLigthsColors()
@@ -88,27 +88,27 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
 
         #region PersistentDataWriter Members
 
-        bool PersistentDataWriter.WriteVisualization(DataID f, VisualizationData g)
+        bool PersistentDataWriter.WriteVisualization(DataID id, VisualizationData data)
         {
-            return WriteVisualization(f, g);
+            return WriteVisualization(id, data);
         }
 
-        bool PersistentDataWriter.ClearVisualization(DataID f)
+        bool PersistentDataWriter.ClearVisualization(DataID id)
         {
-            return ClearVisualization(f);
+            return ClearVisualization(id);
         }
 
-        bool PersistentDataWriter.SetDimligths(bool f, DimLigthsMode g, int h)
+        bool PersistentDataWriter.SetDimligths(bool dimligthsonbattery, DimLigthsMode mode, int brightness)
         {
-            return SetDimligths(f, g, h);
+            return SetDimligths(dimligthsonbattery, mode, brightness);
         }
         #endregion
 
         #region FirmwareUpgrader Members
 
-        bool FirmwareUpgrader.WriteFirmware(bool f)
+        bool FirmwareUpgrader.WriteFirmware(bool verify)
         {
-            return WriteFirmware(f);
+            return WriteFirmware(verify);
         }
 
         string FirmwareUpgrader.LatestFirmwareFile()
@@ -151,9 +151,9 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
             ResumingFromS3();
         }
 
-        void ConnectionController.ReadPseudoDeviceStatus(ref bool f, ref bool g)
+        void ConnectionController.ReadPseudoDeviceStatus(ref bool isPseudoDeviceConnected, ref bool isPseudoDeviceON)
         {
-            ReadPseudoDeviceStatus(ref f, ref g);
+            ReadPseudoDeviceStatus(ref isPseudoDeviceConnected, ref isPseudoDeviceON);
         }
 
         DeviceStatus ConnectionController.Status
