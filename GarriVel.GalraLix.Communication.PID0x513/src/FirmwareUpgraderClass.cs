@@ -33,9 +33,9 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
 
         public string LatestFirmwareFile()
         {
-            var lowerCasedPID = 0x513.ToString("X4");
+            var productHexId = 0x513.ToString("X4");
 
-            var pattern = string.Format("FW?_{0}_*.{1}", lowerCasedPID, "HEX");
+            var pattern = string.Format("FW?_{0}_*.{1}", productHexId, "HEX");
 
             if (!Directory.Exists(FirmwareFilesPath))
                 return "";
