@@ -13,8 +13,7 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
 			{
 				if(instance == null)
 				{
-                    var factory = new ObjectFactory();
-                    instance = factory.NewGalraLixCapableDevice();
+                    instance = new ObjectFactory().NewGalraLixCapableDevice();
 				}
 				return instance;
 			}

@@ -77,7 +77,7 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
         /// <summary>
         /// Sends a command to the board by interpreting the byte array according to the API and board specifications.
         /// </summary>
-        /// <param name="command">Byte array containing the Command Block of the current command.</param>
+        /// <param name="packet">Byte array containing the Command Block of the current command.</param>
         /// <returns>The success or failure result of the command.</returns>
         public bool SendCommand(byte[] packet)
         {
@@ -107,9 +107,7 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
 
             // Must match the collection opened for the current mode: output reports on ELCColor,
             // feature reports on UICOutput.
-            var ret = !writeMode ? Hid.SendOutReport(handle, report, REPORT_LENGTH) : Hid.SendFeatureReport(handle, report, REPORT_LENGTH);
-
-            return ret;
+            return !writeMode ? Hid.SendOutReport(handle, report, REPORT_LENGTH) : Hid.SendFeatureReport(handle, report, REPORT_LENGTH);
         }
         /// <summary>
         /// Sends a command to the board by interpreting the byte array according to the API and board specifications.
@@ -120,8 +118,7 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
         public bool SendCommand(byte[] command, int timeout)
         {
             // The timeout is not used; this behaves exactly like the single-argument overload.
-            bool ret = SendCommand(command);
-            return ret;
+            return SendCommand(command);
         }
 
         public bool SendStartCommand(bool overridePowerStatus)

@@ -21,7 +21,7 @@ namespace GarriVel.GalraLix.Communication.Core.Classes
         /// </summary>
         public string ModelNameFor(string modelCode)
         {
-            if (string.IsNullOrEmpty(modelCode)) return "Unsupported";
+            if (string.IsNullOrEmpty(modelCode)) return Models.Unsupported;
 
             var res = ReadModel(modelCode);
 
@@ -30,7 +30,7 @@ namespace GarriVel.GalraLix.Communication.Core.Classes
                 return res;
             }
 
-            return "Unsupported";
+            return Models.Unsupported;
         }
 
         private string ReadModel(string modelCode)
