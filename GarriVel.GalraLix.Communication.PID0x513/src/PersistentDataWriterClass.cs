@@ -59,7 +59,7 @@ namespace GarriVel.GalraLix.Communication.PID0x513.Classes
 		}
 
 
-		public bool SetDimligths(bool dimligthsonbattery, DimLigthsMode mode, int Brightness)
+		public bool SetDimligths(bool dimligthsonbattery, DimLigthsMode mode, int brightness)
 		{
 			return false;
 		}

@@ -55,13 +55,13 @@ namespace GarriVel.GalraLix.Communication.PID0x515.Classes
             {
                 try
                 {
-                    string strVersion = Path.GetFileNameWithoutExtension(firmware);
-                    int lastUnderscore = strVersion.LastIndexOf('_');
+                    string fileName = Path.GetFileNameWithoutExtension(firmware);
+                    int lastUnderscore = fileName.LastIndexOf('_');
 
                     int version;
                     // Uses the text after the last underscore; non-numeric suffixes are skipped,
                     // and on equal versions the first file found wins.
-                    if (int.TryParse(strVersion.Substring(lastUnderscore + 1), out version) && version > biggestVersion)
+                    if (int.TryParse(fileName.Substring(lastUnderscore + 1), out version) && version > biggestVersion)
                     {
                         biggestVersion = version;
                         result = firmware;
